@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UICellBottom : MonoBehaviour
+{
+    public string message;
+    public int    optionIndex;
+}
