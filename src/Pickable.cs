@@ -60,7 +60,7 @@ public class Pickable : MonoBehaviour
 		return SetPickableAndWaitForMoveWithInterrupter( null );
 	}
 
-	public Coroutine SetPickableAndWaitForMoveWithInterrupter( ICallable interrupter )
+	public Coroutine SetPickableAndWaitForMoveWithInterrupter( System.Func<bool> interrupter )
 	{
 		enabled = true;
 		checkFinish = false;
@@ -71,10 +71,10 @@ public class Pickable : MonoBehaviour
 		return StartCoroutine( WaitForFinish( interrupter ) );
 	}
 
-	private IEnumerator WaitForFinish( ICallable interrupter )
+	private IEnumerator WaitForFinish( System.Func<bool> interrupter )
 	{
 		while( true ) {
-			if ( interrupter != null && Boo.Lang.Runtime.RuntimeServices.ToBool( interrupter.Call( new object[0] ) ) ) {
+			if ( interrupter != null && interrupter() ) {
 				enabled = false;
 				break;
 			}
