@@ -77,6 +77,14 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
+		/// <summary>The Player's builder: adds a component whose inspector fields it has set.</summary>
+		public T AddComponent<T>(T component) where T : Component
+		{
+			Attach(component);
+			Engine.Added(component);
+			return component;
+		}
+
 		public Component GetComponent(Type type)
 		{
 			foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
