@@ -14,6 +14,6 @@ public class Config
 	public static string language = "English";				// "English" or "Japanese"
 	public static bool mute = false;
 	public static string serverURL = "http://127.0.0.1:8765/";	// 対戦サーバー (このマシン)
-	public static float networkUpdateInterval = 1.0f;
-	public static float networkDefaultInterval = 0.5f;
+	public static float networkUpdateInterval = 2.0f;
+	public static float networkDefaultInterval = 1.5f;	// 接続中ダイアログ (1.2 秒後) より長く
 }

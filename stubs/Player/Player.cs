@@ -126,7 +126,6 @@ public static class Player
 	{
 		var log = Engine.log;
 		log("level: " + Engine.levelName);
-		if (Camera.main) log("DBG cam " + Camera.main.transform.position + " fwd " + Camera.main.transform.forward + " fov " + Camera.main.fieldOfView);
 		var board = Board.current;
 		if (Engine.Objects().Any(go => go.GetComponent<EntityFactory>()))
 		{

@@ -186,6 +186,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.Advance();
+			WWW.WaitForRequests();
 			foreach (var mb in Behaviours())
 				if (!mb.started && mb) { mb.started = true; Call(mb, "Start"); }
 			Each("FixedUpdate");

@@ -13,15 +13,25 @@ namespace UnityEngine
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 	}
 
+	/// <summary>A frame of the stand-in waits for the requests in flight, so that they take no game time.</summary>
 	public class WWW
 	{
 		static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		static readonly List<Task> s_inFlight = new List<Task>();
 		readonly Task<string> task;
 		string m_error;
 
 		public WWW(string url, WWWForm form)
 		{
 			task = Post(url, new FormUrlEncodedContent(form.fields));
+			lock (s_inFlight) s_inFlight.Add(task);
+		}
+
+		internal static void WaitForRequests()
+		{
+			Task[] tasks;
+			lock (s_inFlight) { tasks = s_inFlight.ToArray(); s_inFlight.Clear(); }
+			Task.WaitAll(tasks);
 		}
 
 		async Task<string> Post(string url, HttpContent content)

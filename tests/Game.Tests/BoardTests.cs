@@ -1,0 +1,179 @@
+using System.Collections;
+using Piyo;
+using UnityEngine;
+using Xunit;
+
+public class BoardTests
+{
+	static Board Position(string[] rows, int x0, int y0, int x1, int y1)
+	{
+		var board = new Board();
+		new Problem(rows[0], rows[1], rows[2], rows[3], rows[4], rows[5], x0, y0, x1, y1, 1).Setup(ref board);
+		return board;
+	}
+
+	static readonly string[] kFlat = { "000000", "000000", "000000", "000000", "000000", "000000" };
+
+	[Fact]
+	public void PlyMovesToANeighbourAtTheSameLevelThenRaisesACell()
+	{
+		var board = new Board();
+		Assert.False(board.RaiseCell(new Coord(0, 0)));		// placement before the move
+		Assert.False(board.MovePiece(new Coord(2, 3)));		// not a neighbour
+		Assert.False(board.MovePiece(new Coord(2, 1)));		// its own cell
+		Assert.True(board.MovePiece(new Coord(2, 2)));
+		Assert.False(board.MovePiece(new Coord(2, 3)));		// second move
+		Assert.False(board.RaiseCell(new Coord(2, 2)));		// the mover's cell
+		Assert.False(board.RaiseCell(new Coord(6, 0)));		// off the board
+		Assert.True(board.RaiseCell(new Coord(0, 0)));
+		Assert.Equal(1, board.GetCell(new Coord(0, 0)));
+		Assert.Equal(Side.Black, board.currentSide);
+		Assert.Equal(0, board.currentTurn);
+		Assert.True(board.MovePiece(new Coord(3, 3)));
+		Assert.True(board.RaiseCell(new Coord(5, 5)));
+		Assert.Equal(Side.White, board.currentSide);
+		Assert.Equal(1, board.currentTurn);
+		Assert.True(board.isMovePhase);
+	}
+
+	[Fact]
+	public void MoveIsRefusedOffTheBoardOntoTheOtherPieceAndToAnotherLevel()
+	{
+		var board = Position(new[] { "010000", "000000", "000000", "000000", "000000", "000000" }, 0, 0, 1, 1);
+		Assert.False(board.CheckMovable(new Coord(-1, 0)));
+		Assert.False(board.CheckMovable(new Coord(1, 1)));
+		Assert.False(board.CheckMovable(new Coord(1, 0)));
+		Assert.True(board.CheckMovable(new Coord(0, 1)));
+		Assert.Equal(0, board.GetCell(new Coord(-1, 0)));
+		Assert.Equal(1, board.CountMovable(Side.White));
+	}
+
+	[Fact]
+	public void BlockOnTheOtherPieceLiftsItAndTheSideThatCannotMoveHasLost()
+	{
+		var board = new Board();
+		board.MovePiece(new Coord(2, 2));
+		Assert.True(board.RaiseCell(new Coord(3, 4)));
+		Assert.Equal(1, board.GetCell(board.currentPiece));
+		Assert.True(board.CheckEnd());
+		Assert.False(Position(kFlat, 0, 0, 5, 5).CheckEnd());
+	}
+
+	[Fact]
+	public void BuiltInPuzzleIsLaidOutWithItsBlocks()
+	{
+		Config.problemNumber = 9;
+		Run.Start("Problem", "Problem");
+		Assert.Equal(new Coord(4, 1), Board.current.GetPiece(Side.White));
+		Assert.Equal(new Coord(1, 4), Board.current.GetPiece(Side.Black));
+		Assert.Equal(2, Board.current.GetCell(new Coord(4, 1)));
+		Assert.Equal(Side.White, Board.current.currentSide);
+		int levels = 0;
+		for (int level = 1; level < 4; level++) levels += level * Board.current.CountCellsInLevel(level);
+		Assert.Equal(levels, Run.Find<Cementer>().transform.childCount);
+		Assert.Equal(3, ProblemCollection.GetMoves(9));
+	}
+
+	[Fact]
+	public void RecordRebuildsTheBoardAfterErasingPlies()
+	{
+		GameRecorder.ClearAll();
+		GameRecorder.RecordPly(new Coord(2, 2), new Coord(0, 0));
+		GameRecorder.RecordPly(new Coord(3, 3), new Coord(5, 5));
+		GameRecorder.RecordPly(new Coord(2, 3), new Coord(0, 5));
+		GameRecorder.EraseRecentPlies(2);
+		BoardUtility.RecoverBoardFromRecord();
+		Assert.Equal(1, GameRecorder.CountPlies());
+		Assert.Equal(new Coord(2, 2), Board.current.GetPiece(Side.White));
+		Assert.Equal(1, Board.current.GetCell(new Coord(0, 0)));
+		Assert.Equal(0, Board.current.GetCell(new Coord(5, 5)));
+		Assert.Equal(Side.Black, Board.current.currentSide);
+		GameRecorder.EraseRecentPlies(5);
+		Assert.Equal(0, GameRecorder.CountPlies());
+	}
+}
+
+public class AITests
+{
+	static AISearch Think(Board board, int depth)
+	{
+		var ai = new AISearch();
+		IEnumerator steps = ai.DetermineNext(board, depth);
+		while (steps.MoveNext()) { }
+		return ai;
+	}
+
+	static bool Legal(Board board, AISearch ai)
+	{
+		var copy = new Board(board);
+		return copy.MovePiece(ai.coordToMove) && copy.RaiseCell(ai.coordToPlace);
+	}
+
+	[Fact]
+	public void FindsTheWinningPlyOfAPuzzle()
+	{
+		AICore.SetWeakAndRandom(false, false);
+		var board = new Board();
+		new Problem("000000", "001000", "001000", "001000", "001000", "000000", 2, 1, 2, 4, 2).Setup(ref board);
+		var ai = Think(board, 2);
+		var after = new Board(board);
+		Assert.True(after.MovePiece(ai.coordToMove) && after.RaiseCell(ai.coordToPlace));
+		Assert.True(after.CheckEnd());
+	}
+
+	[Fact]
+	public void DeepSearchReturnsALegalPlyAndLeavesTheBoardAlone()
+	{
+		AICore.SetWeakAndRandom(false, false);
+		// No ply wins at once here, so the whole tree is searched.
+		new Problem("010101", "101010", "010101", "101010", "010101", "101010", 2, 2, 3, 3, 1).Setup(ref Board.current);
+		var before = new Board(Board.current);
+		var watch = System.Diagnostics.Stopwatch.StartNew();
+		var ai = Think(Board.current, 4);
+		Assert.True(watch.Elapsed.TotalSeconds < 20, "depth 4 took " + watch.Elapsed);
+		Assert.True(Legal(Board.current, ai));
+		for (int i = 0; i < 36; i++) Assert.Equal(before.GetCell(new Coord(i % 6, i / 6)), Board.current.GetCell(new Coord(i % 6, i / 6)));
+		Assert.Equal(before.currentPiece, Board.current.currentPiece);
+		Assert.True(Board.current.isMovePhase);
+	}
+
+	[Fact]
+	public void LostPositionStillGetsALegalPly()
+	{
+		AICore.SetWeakAndRandom(false, false);
+		var board = new Board();
+		new Problem("000000", "000000", "000000", "000000", "000000", "000000", 0, 0, 1, 1, 1).Setup(ref board);
+		board.MovePiece(new Coord(1, 0));
+		board.RaiseCell(new Coord(0, 0));
+		board.MovePiece(new Coord(0, 1));
+		board.RaiseCell(new Coord(5, 5));
+		Assert.True(Legal(board, Think(board, 3)));
+	}
+
+	[Fact]
+	public void WeakEvaluatesOnlyItsOwnFreedomAndRandomBreaksTies()
+	{
+		var board = new Board();
+		board.MovePiece(new Coord(1, 1));
+		board.RaiseCell(new Coord(3, 5));
+		AICore.SetWeakAndRandom(true, false);
+		Assert.Equal(7, AICore.Evaluate(board));
+		AICore.SetWeakAndRandom(false, false);
+		Assert.Equal(7 - 8, AICore.Evaluate(board));
+
+		var fixedPlies = new System.Collections.Generic.HashSet<string>();
+		var randomPlies = new System.Collections.Generic.HashSet<string>();
+		for (int seed = 0; seed < 6; seed++)
+		{
+			UnityEngine.Random.InitState(seed);
+			var ai = Think(new Board(), 1);
+			fixedPlies.Add(ai.coordToMove + " " + ai.coordToPlace);
+			AICore.SetWeakAndRandom(false, true);
+			ai = Think(new Board(), 1);
+			randomPlies.Add(ai.coordToMove + " " + ai.coordToPlace);
+			AICore.SetWeakAndRandom(false, false);
+		}
+		Assert.Single(fixedPlies);
+		Assert.True(randomPlies.Count > 1);
+	}
+}
