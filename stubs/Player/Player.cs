@@ -11,10 +11,9 @@ public static class Player
 	static readonly CultureInfo kInvariant = CultureInfo.InvariantCulture;
 
 	/// <summary>A new run: forgets every object and loads the first level.</summary>
-	public static void Start(string level, string prefsPath = null, int? seed = null)
+	public static void Start(string level, int? seed = null)
 	{
 		Engine.Reset();
-		PlayerPrefs.Open(prefsPath);
 		if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
 		Engine.levelBuilder = Levels.Build;
 		Engine.Start(level);
@@ -172,7 +171,8 @@ public static class Player
 				default: Console.Error.WriteLine("Unknown option " + args[i]); return 2;
 			}
 		}
-		Start(level, prefs, seed);
+		PlayerPrefs.Open(prefs);
+		Start(level, seed);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

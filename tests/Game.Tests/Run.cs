@@ -11,7 +11,7 @@ static class Run
 {
 	public static readonly List<string> Log = new List<string>();
 
-	public static void Start(string level, string mode = "Solo")
+	public static void Start(string level, string mode = "Solo", Action setup = null)
 	{
 		Log.Clear();
 		Engine.log = Log.Add;
@@ -19,10 +19,12 @@ static class Run
 		Config.gameLevelName = level;
 		Config.duelTime = 0;
 		Config.myColor = 0;
+		PlayerPrefs.Open(null);
+		PlayerPrefs.SetInt("TutorDone", 1);
+		setup?.Invoke();
 		typeof(ProblemEditor).GetField("s_problem", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		GameRecorder.ClearAll();
-		Player.Start(level, null, 1);
-		PlayerPrefs.SetInt("TutorDone", 1);
+		Player.Start(level, 1);
 		Player.Frames(1);
 	}
 
@@ -58,4 +60,36 @@ static class Run
 	}
 
 	public static bool Drawn(string item) { return GUI.drawn.Contains(item); }
+
+	/// <summary>Presses a GUI button once it is drawn.</summary>
+	public static void Press(string name)
+	{
+		Until(() => Drawn("button " + name));
+		Do("press " + name);
+		Assert.DoesNotContain("No button " + name, Log);
+	}
+
+	public static void OpenPauseMenu()
+	{
+		Until(() => Drawn("button pause_initial") || Drawn("button pause"));
+		Do(Drawn("button pause") ? "press pause" : "press pause_initial");
+		Until(() => Drawn("button cancel"));
+	}
+
+	/// <summary>Plays the side to move's ply through Picker: the piece, then the block.</summary>
+	public static void Ply(Coord move, Coord place)
+	{
+		Until(() => Pickable("piece"));
+		Do("pick piece " + move.x + " " + move.y);
+		Until(() => Pickable("block"));
+		Do("pick block " + place.x + " " + place.y);
+	}
+
+	public static AISearch Suggest(int depth)
+	{
+		var ai = new AISearch();
+		var steps = ai.DetermineNext(Board.current, depth);
+		while (steps.MoveNext()) { }
+		return ai;
+	}
 }
