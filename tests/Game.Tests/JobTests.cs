@@ -193,6 +193,14 @@ public class JobTests
 		Assert.Equal("tsumiki0", brick.renderer.material.mainTexture.name);
 		Run.Do("wait 1");
 		Assert.Single(GameObject.FindGameObjectsWithTag("Brick"));
+
+		Run.Do("tilt 0.5", "wait 3");
+		Assert.True(TsumikiCamera.IsInVertical());
+		at = Camera.main.WorldToScreenPoint(brick.transform.position);
+		Run.Do("drag " + at.x + " " + at.y + " " + at.x + " " + (at.y + 250));
+		Run.Until(() => Run.Drawn("texture tsumiki_prize"), 5);
+		Run.Do("wait 1", "tap 240 400");
+		Run.Until(() => PlayerPrefs.GetInt("ExtraBoard") == 1);
 	}
 
 	[Fact]

@@ -37,6 +37,8 @@ static class Run
 	{
 		for (int i = 0; i < seconds * 60 && !condition() && !Engine.quit; i++) Player.Frames(1);
 		Assert.True(condition(), "timed out; log:\n" + string.Join("\n", Log));
+		Assert.Empty(Engine.errors);
+		Assert.DoesNotContain(Log, line => line.StartsWith("Error:"));
 	}
 
 	public static T Find<T>() where T : Component
