@@ -57,7 +57,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string loadedLevelName { get { return Engine.levelName; } }
 		public static void LoadLevel(string name) { Engine.LoadLevel(name, false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { Engine.LoadLevel(name, true); return new AsyncOperation(); }
 		public static void Quit() { Engine.quit = true; Engine.log("Application.Quit"); }
