@@ -17,7 +17,8 @@ public class OnlineTests
 		return s_http.PostAsync(Config.serverURL + call, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
 	}
 
-	static GameServer StartServer()
+	/// <summary>Runs a test against the match server on a free loopback port.</summary>
+	static void WithServer(System.Action test)
 	{
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -26,14 +27,14 @@ public class OnlineTests
 		var server = new GameServer(port);
 		server.Start();
 		Config.serverURL = "http://127.0.0.1:" + port + "/";
-		return server;
+		try { test(); }
+		finally { server.Stop(); }
 	}
 
 	[Fact]
 	public void PlayersAreMatchedMovesCrossAndTheOthersQuitEndsTheGame()
 	{
-		var server = StartServer();
-		try
+		WithServer(() =>
 		{
 			Run.Start("Online", "Online");
 			Assert.Equal("ok", Post("match", "0"));
@@ -50,15 +51,13 @@ public class OnlineTests
 			Run.Press("OK");
 			Run.Until(() => Engine.levelName == "Main Menu", 5);
 			Assert.Equal("invalid", Post("getmove", "0"));
-		}
-		finally { server.Stop(); }
+		});
 	}
 
 	[Fact]
 	public void ResigningFromThePauseMenuQuitsTheMatch()
 	{
-		var server = StartServer();
-		try
+		WithServer(() =>
 		{
 			Run.Start("Online", "Online");
 			Post("match", "0");
@@ -70,20 +69,17 @@ public class OnlineTests
 			Run.Until(() => Engine.levelName == "Main Menu", 5);
 			Assert.Equal("invalid", Post("getmatch", "0"));
 			Assert.Equal("invalid", Post("getmove", myUid));
-		}
-		finally { server.Stop(); }
+		});
 	}
 
 	[Fact]
 	public void CancellingTheConnectionReturnsToTheMenu()
 	{
-		var server = StartServer();
-		try
+		WithServer(() =>
 		{
 			Run.Start("Online", "Online");
 			Run.Press("Cancel");
 			Run.Until(() => Engine.levelName == "Main Menu", 8);
-		}
-		finally { server.Stop(); }
+		});
 	}
 }
