@@ -176,10 +176,10 @@ namespace UnityEngine
 			return list;
 		}
 
-		static void Each(string message, bool onlyStarted = true)
+		static void Each(string message)
 		{
 			foreach (var mb in Behaviours())
-				if (mb && mb.enabled && (mb.started || !onlyStarted) && mb.gameObject.activeInHierarchy) Call(mb, message);
+				if (mb && mb.enabled && mb.started && mb.gameObject.activeInHierarchy) Call(mb, message);
 		}
 
 		/// <summary>Runs one frame of 1/60 s.</summary>

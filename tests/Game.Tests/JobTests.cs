@@ -69,11 +69,7 @@ public class JobTests
 	[Fact]
 	public void SoloGameAgainstTheComputerIsRecordedAndLeadsToTheTower()
 	{
-		Config.soloLevel = 1;
-		Config.soloColor = Config.myColor = 0;
-		Config.aiDepthWhite = 0;
-		Config.aiDepthBlack = 2;
-		Run.Start("Game", "Solo", () => PlayerPrefs.SetInt("TutorDone", 0));
+		Run.StartSolo(1, () => PlayerPrefs.SetInt("TutorDone", 0));
 		Assert.Contains("Level: Tutorial", Run.Log);
 		Run.Until(() => Run.Drawn("texture tutor_en0"));
 		var end = Run.Find<EndScreen>();
@@ -222,11 +218,7 @@ public class JobTests
 	[Fact]
 	public void PauseMenuShowsTheRecordUndoesRestartsAndQuits()
 	{
-		Config.soloLevel = 0;
-		Config.soloColor = Config.myColor = 0;
-		Config.aiDepthWhite = 0;
-		Config.aiDepthBlack = 1;
-		Run.Start("Game", "Solo");
+		Run.StartSolo(0);
 		Run.Ply(new Coord(2, 2), new Coord(1, 2));
 		Run.Until(() => Run.Pickable("piece") || Run.Find<EndScreen>().enabled);
 		Assert.Equal(1, Board.current.currentTurn);

@@ -28,6 +28,16 @@ static class Run
 		Player.Frames(1);
 	}
 
+	/// <summary>A solo game as the menu sets it: the player white, the computer at level + 1.</summary>
+	public static void StartSolo(int level, Action setup = null)
+	{
+		Config.soloLevel = level;
+		Config.soloColor = Config.myColor = 0;
+		Config.aiDepthWhite = 0;
+		Config.aiDepthBlack = level + 1;
+		Start("Game", "Solo", setup);
+	}
+
 	public static void Do(params string[] commands)
 	{
 		foreach (var command in commands) Player.Execute(command);
