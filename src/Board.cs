@@ -76,13 +76,14 @@ public class Board
 		return count;
 	}
 
-	// 隣のセルで、盤上にあり、相手のコマがなく、同じ高さ
+	// 隣のセルで、盤上にあり、相手のコマがなく、同じ高さか一段上 (下りはしない)
 	private bool CanStep( int side, Coord to )
 	{
 		Coord from = pieces[side];
 		if ( !CheckInside( to ) || to == pieces[side ^ 1] || to == from ) return false;
 		if ( System.Math.Abs( to.x - from.x ) > 1 || System.Math.Abs( to.y - from.y ) > 1 ) return false;
-		return GetCellUnsafe( to ) == GetCellUnsafe( from );
+		int rise = GetCellUnsafe( to ) - GetCellUnsafe( from );
+		return rise == 0 || rise == 1;
 	}
 
 	public bool CheckMovable( Coord coord )
@@ -98,10 +99,10 @@ public class Board
 		return true;
 	}
 
-	// 動かしたコマのセル以外を一段上げる (相手のコマは持ち上がる)
+	// コマのないセルを一段上げる
 	public bool RaiseCell( Coord coord )
 	{
-		if ( isMovePhase || !CheckInside( coord ) || coord == currentPiece ) return false;
+		if ( isMovePhase || !CheckInside( coord ) || coord == currentPiece || coord == oppositePiece ) return false;
 		cells[coord.y * kSize + coord.x]++;
 		isMovePhase = true;
 		currentSide ^= 1;

@@ -5,7 +5,7 @@ using Xunit;
 
 public class BoardTests
 {
-	static Board Position(string[] rows, int x0, int y0, int x1, int y1)
+	internal static Board Position(string[] rows, int x0, int y0, int x1, int y1)
 	{
 		var board = new Board();
 		new Problem(rows[0], rows[1], rows[2], rows[3], rows[4], rows[5], x0, y0, x1, y1, 1).Setup(ref board);
@@ -15,7 +15,7 @@ public class BoardTests
 	static readonly string[] kFlat = { "000000", "000000", "000000", "000000", "000000", "000000" };
 
 	[Fact]
-	public void PlyMovesToANeighbourAtTheSameLevelThenRaisesACell()
+	public void PlyMovesToANeighbourThenRaisesACellWithoutAPiece()
 	{
 		var board = new Board();
 		Assert.False(board.RaiseCell(new Coord(0, 0)));		// placement before the move
@@ -24,7 +24,9 @@ public class BoardTests
 		Assert.True(board.MovePiece(new Coord(2, 2)));
 		Assert.False(board.MovePiece(new Coord(2, 3)));		// second move
 		Assert.False(board.RaiseCell(new Coord(2, 2)));		// the mover's cell
+		Assert.False(board.RaiseCell(new Coord(3, 4)));		// the other piece's cell
 		Assert.False(board.RaiseCell(new Coord(6, 0)));		// off the board
+		Assert.Equal(0, board.GetCell(new Coord(3, 4)));
 		Assert.True(board.RaiseCell(new Coord(0, 0)));
 		Assert.Equal(1, board.GetCell(new Coord(0, 0)));
 		Assert.Equal(Side.Black, board.currentSide);
@@ -37,26 +39,30 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void MoveIsRefusedOffTheBoardOntoTheOtherPieceAndToAnotherLevel()
+	public void MoveGoesToTheSameLevelOrOneUpAndNeverDown()
 	{
-		var board = Position(new[] { "010000", "000000", "000000", "000000", "000000", "000000" }, 0, 0, 1, 1);
-		Assert.False(board.CheckMovable(new Coord(-1, 0)));
-		Assert.False(board.CheckMovable(new Coord(1, 1)));
-		Assert.False(board.CheckMovable(new Coord(1, 0)));
-		Assert.True(board.CheckMovable(new Coord(0, 1)));
-		Assert.Equal(0, board.GetCell(new Coord(-1, 0)));
+		var board = Position(new[] { "030000", "012000", "100000", "000000", "000000", "000000" }, 1, 1, 0, 2);
+		Assert.True(board.CheckMovable(new Coord(2, 1)));		// one up
+		Assert.False(board.CheckMovable(new Coord(1, 0)));		// two up
+		Assert.False(board.CheckMovable(new Coord(1, 2)));		// down
+		Assert.False(board.CheckMovable(new Coord(0, 2)));		// the other piece, at the same level
 		Assert.Equal(1, board.CountMovable(Side.White));
+		board = Position(kFlat, 0, 0, 5, 5);
+		Assert.False(board.CheckMovable(new Coord(-1, 0)));
+		Assert.Equal(0, board.GetCell(new Coord(-1, 0)));
 	}
 
 	[Fact]
-	public void BlockOnTheOtherPieceLiftsItAndTheSideThatCannotMoveHasLost()
+	public void NoFirstPlyEndsTheGameAndTheSideThatCannotMoveHasLost()
 	{
-		var board = new Board();
-		board.MovePiece(new Coord(2, 2));
-		Assert.True(board.RaiseCell(new Coord(3, 4)));
-		Assert.Equal(1, board.GetCell(board.currentPiece));
-		Assert.True(board.CheckEnd());
-		Assert.False(Position(kFlat, 0, 0, 5, 5).CheckEnd());
+		for (int i = 0; i < 8; i++)
+			for (int cell = 0; cell < 36; cell++)
+			{
+				var board = new Board();
+				if (board.MovePiece(board.currentPiece + Direction.deltas[i]) && board.RaiseCell(new Coord(cell % 6, cell / 6)))
+					Assert.False(board.CheckEnd());
+			}
+		Assert.True(Position(new[] { "020000", "220000", "000000", "000000", "000000", "000000" }, 0, 0, 5, 5).CheckEnd());
 	}
 
 	[Fact]
@@ -114,7 +120,7 @@ public class AITests
 	{
 		AICore.SetWeakAndRandom(false, false);
 		var board = new Board();
-		new Problem("000000", "001000", "001000", "001000", "001000", "000000", 2, 1, 2, 4, 2).Setup(ref board);
+		new Problem("020000", "210000", "000000", "000000", "000000", "000000", 3, 3, 0, 0, 2).Setup(ref board);
 		var ai = Think(board, 2);
 		var after = new Board(board);
 		Assert.True(after.MovePiece(ai.coordToMove) && after.RaiseCell(ai.coordToPlace));
@@ -141,25 +147,19 @@ public class AITests
 	public void LostPositionStillGetsALegalPly()
 	{
 		AICore.SetWeakAndRandom(false, false);
-		var board = new Board();
-		new Problem("000000", "000000", "000000", "000000", "000000", "000000", 0, 0, 1, 1, 1).Setup(ref board);
-		board.MovePiece(new Coord(1, 0));
-		board.RaiseCell(new Coord(0, 0));
-		board.MovePiece(new Coord(0, 1));
-		board.RaiseCell(new Coord(5, 5));
+		// White's one move is to (0, 1); whatever it raises, Black's reply shuts it in.
+		var board = BoardTests.Position(new[] { "110000", "232000", "003000", "000000", "000000", "000000" }, 0, 0, 1, 0);
 		Assert.True(Legal(board, Think(board, 3)));
 	}
 
 	[Fact]
 	public void WeakEvaluatesOnlyItsOwnFreedomAndRandomBreaksTies()
 	{
-		var board = new Board();
-		board.MovePiece(new Coord(1, 1));
-		board.RaiseCell(new Coord(3, 5));
+		var board = BoardTests.Position(new[] { "020000", "000000", "000000", "000000", "000000", "000000" }, 0, 0, 3, 4);
 		AICore.SetWeakAndRandom(true, false);
-		Assert.Equal(7, AICore.Evaluate(board));
+		Assert.Equal(2, AICore.Evaluate(board));
 		AICore.SetWeakAndRandom(false, false);
-		Assert.Equal(7 - 8, AICore.Evaluate(board));
+		Assert.Equal(2 - 8, AICore.Evaluate(board));
 
 		var fixedPlies = new System.Collections.Generic.HashSet<string>();
 		var randomPlies = new System.Collections.Generic.HashSet<string>();

@@ -55,8 +55,14 @@ public class JobTests
 		Assert.Equal(Side.White, Config.myColor);
 		Assert.Equal(0, Config.aiDepthWhite);
 		Assert.Equal(1, Config.aiDepthBlack);
-		Run.Ply(new Coord(2, 2), new Coord(2, 3));		// the input works again after the transition
-		Assert.Equal(Side.Black, Board.current.currentSide);
+		Run.Ply(new Coord(2, 2), new Coord(3, 4));		// the input works again after the transition
+		Run.Do("wait 1", "pick block 2 2", "wait 1");		// a block on either piece goes back
+		Assert.True(Run.Pickable("block"));
+		Assert.Equal(0, Board.current.GetCell(new Coord(3, 4)) + Board.current.GetCell(new Coord(2, 2)));
+		Run.Do("pick block 2 3");
+		Run.Until(() => Run.Pickable("piece"));		// the computer has played, and the game goes on
+		Assert.Equal(1, Board.current.currentTurn);
+		Assert.False(Run.Find<EndScreen>().enabled);
 	}
 
 	static string[] Look()
@@ -124,14 +130,27 @@ public class JobTests
 	}
 
 	[Fact]
-	public void PuzzleIsClearedAndRecorded()
+	public void PuzzleFromTheMenuIsClearedAndKeptInThePrefsFile()
 	{
-		Config.problemNumber = 0;
-		Run.Start("Problem", "Problem");
-		Run.Ply(new Coord(2, 2), new Coord(2, 3));
+		string prefs = System.IO.Path.GetTempFileName();
+		Run.Start("Main Menu", "Solo", () =>
+		{
+			PlayerPrefs.Open(prefs);
+			PlayerPrefs.SetString("ProblemRecord", new string('C', 32));
+		});
+		Run.Until(() => Run.Pickable("cursor"));
+		Run.Do("pick cursor 3 5");
+		Run.Until(() => Engine.levelName == "Problem", 3);
+		Assert.Equal(32, Config.problemNumber);
+		Run.Ply(new Coord(2, 2), new Coord(3, 3));
+		Run.Until(() => Run.Pickable("piece"));		// the computer's reply
+		var win = Run.Suggest(1);
+		Run.Ply(win.coordToMove, win.coordToPlace);
 		Run.Until(() => Run.Find<EndScreen>().enabled);
-		Assert.Equal("C", AchievementRecorder.GetProblemRecordString().Trim());
-		Assert.Contains(Run.Log, line => line.StartsWith("Plugin: plugin.OpenFeint.submitScore(905527, 1)"));
+		Assert.True(Board.current.CheckEnd());
+		PlayerPrefs.Open(prefs);
+		Assert.Equal(new string('C', 33), AchievementRecorder.GetProblemRecordString().Trim());
+		Assert.Contains(Run.Log, line => line.StartsWith("Plugin: plugin.OpenFeint.submitScore(905527, 33)"));
 	}
 
 	[Fact]
@@ -139,7 +158,7 @@ public class JobTests
 	{
 		Config.problemNumber = 0;
 		Run.Start("Problem", "Problem");
-		Run.Ply(new Coord(2, 2), new Coord(0, 0));
+		Run.Ply(new Coord(2, 2), new Coord(2, 1));		// Black then shuts the piece in
 		Run.Until(() => Run.Find<EndScreen>().enabled);
 		Assert.Equal(Side.White, Board.current.currentSide);
 		Assert.Equal("", AchievementRecorder.GetProblemRecordString());
