@@ -1,5 +1,6 @@
 // Stand-in of the online match server: pairs two waiting players and relays the latest move of
-// each, over form posts to /match, /getmatch, /move, /getmove and /quit on 127.0.0.1.
+// each, over form posts to /match, /getmatch, /move, /getmove and /quit on 127.0.0.1. A player
+// that has quit, or made no call of its own for the timeout, is gone to its partner.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,15 +15,18 @@ public class GameServer
 		public string partner;
 		public string move = "none";
 		public bool quit;
+		public DateTime lastCall = DateTime.UtcNow;
 	}
 
 	readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
 	readonly HttpListener listener = new HttpListener();
+	readonly TimeSpan timeout;
 	string waiting;
 
-	public GameServer(int port)
+	public GameServer(int port, double timeoutSeconds = 30)
 	{
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		timeout = TimeSpan.FromSeconds(timeoutSeconds);
 	}
 
 	public void Start()
@@ -59,7 +63,11 @@ public class GameServer
 	/// <summary>Answers one call of the game's protocol.</summary>
 	public string Handle(string call, string uid, string data)
 	{
+		foreach (var other in players.Values)
+			if (DateTime.UtcNow - other.lastCall > timeout) other.quit = true;
 		players.TryGetValue(uid, out var player);
+		// getmove carries the partner's uid, so it is not a call of that player's own
+		if (player != null && call != "getmove") player.lastCall = DateTime.UtcNow;
 		switch (call)
 		{
 			case "match":
@@ -76,7 +84,7 @@ public class GameServer
 				if (player == null || player.quit || (player.partner != null && players[player.partner].quit)) return "invalid";
 				return player.partner ?? "none";
 			case "move":
-				if (player == null || player.quit || (player.partner != null && players[player.partner].quit)) return "invalid";
+				if (player == null || player.quit) return "invalid";
 				player.move = data;
 				return "ok";
 			case "getmove":
@@ -92,8 +100,14 @@ public class GameServer
 
 	public static void Main(string[] args)
 	{
-		int port = args.Length > 1 && args[0] == "--port" ? int.Parse(args[1]) : 8765;
-		var server = new GameServer(port);
+		int port = 8765;
+		double timeout = 30;
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--port") port = int.Parse(args[i + 1]);
+			else if (args[i] == "--timeout") timeout = double.Parse(args[i + 1], System.Globalization.CultureInfo.InvariantCulture);
+		}
+		var server = new GameServer(port, timeout);
 		server.Start();
 		Console.WriteLine("Match server on http://127.0.0.1:" + port + "/ (Ctrl+C stops it)");
 		var stop = new System.Threading.ManualResetEvent(false);

@@ -155,6 +155,9 @@ public static class Player
 	{
 		string level = "Startup", prefs = null;
 		int? seed = null;
+		var options = new List<string>(args);
+		AndroidJavaObject.signedIn = options.Remove("--signed-in");
+		args = options.ToArray();
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch (args[i])

@@ -21,8 +21,16 @@ namespace UnityEngine
 
 		/// <summary>Builds the named level's objects; set by the Player.</summary>
 		public static Action<string> levelBuilder;
-		/// <summary>Where Debug.Log and the plugin calls go.</summary>
-		public static Action<string> log = Console.WriteLine;
+		static Action<string> s_print = Console.WriteLine;
+		/// <summary>Where Debug.Log and the plugin calls go; the last line is kept in lastLine.</summary>
+		public static Action<string> log { get { return Print; } set { s_print = value; } }
+		public static string lastLine;
+
+		static void Print(string line)
+		{
+			lastLine = line;
+			s_print(line);
+		}
 		/// <summary>Exceptions thrown by the scripts, in order.</summary>
 		public static readonly List<Exception> errors = new List<Exception>();
 		public static bool quit;
@@ -97,15 +105,19 @@ namespace UnityEngine
 			if (method == null) return false;
 			var parameters = method.GetParameters();
 			object[] args = new object[0];
-			if (parameters.Length == 1)
-			{
-				Type p = parameters[0].ParameterType;
-				if (arg != null && !p.IsInstanceOfType(arg) && arg is IConvertible) arg = Convert.ChangeType(arg, p, CultureInfo.InvariantCulture);
-				args = new[] { arg };
-			}
 			object result;
-			try { result = method.Invoke(c, args); }
+			try
+			{
+				if (parameters.Length == 1)
+				{
+					Type p = parameters[0].ParameterType;
+					if (arg != null && !p.IsInstanceOfType(arg) && arg is IConvertible) arg = Convert.ChangeType(arg, p, CultureInfo.InvariantCulture);
+					args = new[] { arg };
+				}
+				result = method.Invoke(c, args);
+			}
 			catch (TargetInvocationException e) { Fail(e.InnerException); return true; }
+			catch (Exception e) { Fail(e); return true; }		// an argument that does not convert
 			if (result is IEnumerator routine && name == "Start") StartCoroutine((MonoBehaviour)c, routine);
 			return true;
 		}

@@ -1,5 +1,6 @@
 // Stand-in of Unity's WWW and WWWForm (a real HTTP POST of the form's fields) and of the Android
-// plugin bridge, which prints each call and answers with the type's default value.
+// plugin bridge, which prints each call and answers with the type's default value (the sign-in
+// service answers that the user is signed in when signedIn is set).
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -58,16 +59,20 @@ namespace UnityEngine
 	public class AndroidJavaObject
 	{
 		protected string className;
+		/// <summary>Whether the user is signed in to the game service; set by the Player.</summary>
+		public static bool signedIn;
 
+		/// <summary>Prints the call, once when it repeats the line printed just before.</summary>
 		public void CallStatic(string methodName, params object[] args)
 		{
-			Engine.log("Plugin: " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+			string line = "Plugin: " + className + "." + methodName + "(" + string.Join(", ", args) + ")";
+			if (line != Engine.lastLine) Engine.log(line);
 		}
 
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			CallStatic(methodName, args);
-			return default(T);
+			return methodName == "isUserLoggedIn" && signedIn ? (T)(object)true : default(T);
 		}
 	}
 

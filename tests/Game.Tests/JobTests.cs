@@ -169,6 +169,9 @@ public class JobTests
 	public void EditorMessagesLoadTheirPuzzle()
 	{
 		Run.Start("Main Menu");
+		Run.Do("send ProblemEditor Editor_Moves two");		// logged, and the run goes on
+		Assert.IsType<System.FormatException>(Assert.Single(Engine.errors));
+		Engine.errors.Clear();
 		Run.Do("send ProblemEditor Editor_ClearBuffer");
 		foreach (var row in new[] { "000000", "000000", "001100", "000000", "000000", "000000" }) Run.Do("send ProblemEditor Editor_Row " + row);
 		foreach (var value in new[] { "2", "2", "3", "3" }) Run.Do("send ProblemEditor Editor_Position " + value);
@@ -232,6 +235,21 @@ public class JobTests
 		Run.Until(() => Engine.levelName == "Main Menu", 10);
 		Assert.Equal(1, BrickStore.CountBrick(0));
 		Assert.Equal(0, BrickStore.CountBrick(8));
+	}
+
+	[Fact]
+	public void TowerOffersTheServiceBoardsWhenSignedIn()
+	{
+		AndroidJavaObject.signedIn = true;
+		try
+		{
+			Run.Start("Tower Screen", "Solo", () => PlayerPrefs.SetString("SoloPlayHistory", "aA"));
+			Run.Press("leaderboard");
+			Run.Press("achievement");
+			Assert.Contains("Plugin: plugin.OpenFeint.launchLeaderboards()", Run.Log);
+			Assert.Contains("Plugin: plugin.OpenFeint.launchAchievements()", Run.Log);
+		}
+		finally { AndroidJavaObject.signedIn = false; }
 	}
 
 	[Fact]
