@@ -20,7 +20,7 @@ public class AISearch
 	public IEnumerator DetermineNext( Board board, int depth )
 	{
 		Board root = new Board( board );
-		List<Ply> plies = ListPlies( root, true );
+		List<Ply> plies = ListPlies( root, true, false );
 		List<Ply> bests = new List<Ply>();
 		int best = -AICore.kWin * 2;
 		foreach ( Ply ply in plies ) {
@@ -53,7 +53,7 @@ public class AISearch
 		if ( board.CheckEnd() ) return -AICore.kWin - depth;
 		if ( depth == 0 ) return AICore.Evaluate( board );
 		int best = -AICore.kWin * 2;
-		foreach ( Ply ply in ListPlies( board, depth > 1 ) ) {
+		foreach ( Ply ply in ListPlies( board, depth > 1, depth == 1 ) ) {
 			int score = -Search( Apply( board, ply ), depth - 1, -beta, -alpha );
 			if ( score > best ) best = score;
 			if ( best > alpha ) alpha = best;
@@ -62,8 +62,9 @@ public class AISearch
 		return best;
 	}
 
-	// 合法手の一覧。sort なら一手先の評価の良い順に並べる
-	private static List<Ply> ListPlies( Board board, bool sort )
+	// 合法手の一覧。sort なら一手先の評価の良い順に並べる。
+	// leaf (末端の一つ手前) なら、どちらのコマにも隣り合わない配置は評価が同じなので一つだけ挙げる
+	private static List<Ply> ListPlies( Board board, bool sort, bool leaf )
 	{
 		List<Ply> plies = new List<Ply>();
 		foreach ( Coord delta in Direction.deltas ) {
@@ -71,10 +72,15 @@ public class AISearch
 			if ( !board.CheckMovable( move ) ) continue;
 			Board moved = new Board( board );
 			moved.MovePiece( move );
+			bool farListed = false;
 			for ( int y = 0; y < Board.kSize; y++ ) {
 				for ( int x = 0; x < Board.kSize; x++ ) {
 					Ply ply = new Ply { move = move, place = new Coord( x, y ) };
 					if ( ply.place == move || ply.place == board.oppositePiece ) continue;
+					if ( leaf && !IsNear( ply.place, move ) && !IsNear( ply.place, board.oppositePiece ) ) {
+						if ( farListed ) continue;
+						farListed = true;
+					}
 					if ( sort ) {
 						Board placed = new Board( moved );
 						placed.RaiseCell( ply.place );
@@ -86,5 +92,10 @@ public class AISearch
 		}
 		if ( sort ) plies.Sort( ( a, b ) => a.order.CompareTo( b.order ) );
 		return plies;
+	}
+
+	private static bool IsNear( Coord a, Coord b )
+	{
+		return Mathf.Abs( a.x - b.x ) <= 1 && Mathf.Abs( a.y - b.y ) <= 1;
 	}
 }
