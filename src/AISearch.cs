@@ -70,8 +70,6 @@ public class AISearch
 		foreach ( Coord delta in Direction.deltas ) {
 			Coord move = board.currentPiece + delta;
 			if ( !board.CheckMovable( move ) ) continue;
-			Board moved = new Board( board );
-			moved.MovePiece( move );
 			bool farListed = false;
 			for ( int y = 0; y < Board.kSize; y++ ) {
 				for ( int x = 0; x < Board.kSize; x++ ) {
@@ -82,8 +80,7 @@ public class AISearch
 						farListed = true;
 					}
 					if ( sort ) {
-						Board placed = new Board( moved );
-						placed.RaiseCell( ply.place );
+						Board placed = Apply( board, ply );
 						ply.order = placed.CheckEnd() ? -AICore.kWin : AICore.Evaluate( placed );
 					}
 					plies.Add( ply );

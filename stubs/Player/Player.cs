@@ -36,17 +36,20 @@ public static class Player
 		Hold(() => p, false, 2);
 	}
 
-	public static void Drag(Vector3 from, Vector3 to)
+	/// <summary>Touches at(0), moves to at(1) in ten frames, holds for the given frames and lets go.</summary>
+	static void Stroke(Func<float, Vector3> at, int holdFrames)
 	{
-		Hold(() => from, true, 1);
-		for (int i = 1; i <= 10; i++) { float t = i / 10f; Hold(() => Vector3.Lerp(from, to, t), true, 1); }
-		Hold(() => to, true, 2);
-		Hold(() => to, false, 2);
+		Hold(() => at(0), true, 1);
+		for (int i = 1; i <= 10; i++) { float t = i / 10f; Hold(() => at(t), true, 1); }
+		Hold(() => at(1), true, holdFrames);
+		Hold(() => at(1), false, 2);
 	}
+
+	public static void Drag(Vector3 from, Vector3 to) { Stroke(t => Vector3.Lerp(from, to, t), 2); }
 
 	static float Number(string text) { return float.Parse(text, kInvariant); }
 
-	static List<Pickable> Pickables()
+	public static List<Pickable> Pickables()
 	{
 		var list = new List<Pickable>();
 		foreach (var go in Engine.Objects())
@@ -74,10 +77,7 @@ public static class Player
 		}
 		Vector3 delta = Pickable.BoardToWorldCoordinate(new Coord(x, y), 0) - picked.transform.position;
 		delta.y = 0;
-		Hold(() => Camera.main.WorldToScreenPoint(hit.point), true, 1);
-		for (int i = 1; i <= 10; i++) { float t = i / 10f; Hold(() => Camera.main.WorldToScreenPoint(hit.point + delta * t), true, 1); }
-		Hold(() => Camera.main.WorldToScreenPoint(hit.point + delta), true, 30);
-		Hold(() => Camera.main.WorldToScreenPoint(hit.point + delta), false, 2);
+		Stroke(t => Camera.main.WorldToScreenPoint(hit.point + delta * t), 30);
 		return true;
 	}
 

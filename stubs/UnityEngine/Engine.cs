@@ -31,6 +31,7 @@ namespace UnityEngine
 			lastLine = line;
 			s_print(line);
 		}
+
 		/// <summary>Exceptions thrown by the scripts, in order.</summary>
 		public static readonly List<Exception> errors = new List<Exception>();
 		public static bool quit;
@@ -213,11 +214,7 @@ namespace UnityEngine
 			{
 				string name = s_levelToLoad;
 				s_levelToLoad = null;
-				foreach (var go in s_objects.ToArray()) if (go.transform.parent == null) Destroy(go);
-				FlushDestroy();
-				levelName = name;
-				Time.LevelLoaded();
-				Build(name);
+				Start(name);
 			}
 			foreach (var name in s_additive.ToArray()) { s_additive.Remove(name); Build(name); }
 			Input.EndFrame();
@@ -245,8 +242,7 @@ namespace UnityEngine
 		/// <summary>Destroys every object and forgets pending work: a new run.</summary>
 		public static void Reset()
 		{
-			foreach (var go in s_objects.ToArray()) if (go.transform.parent == null) Destroy(go);
-			FlushDestroy();
+			DestroyScene();
 			s_coroutines.Clear();
 			s_additive.Clear();
 			s_levelToLoad = null;
@@ -256,9 +252,16 @@ namespace UnityEngine
 			Input.Reset();
 		}
 
-		/// <summary>Loads a level at once, as the Player's first level.</summary>
+		static void DestroyScene()
+		{
+			foreach (var go in s_objects.ToArray()) if (go.transform.parent == null) Destroy(go);
+			FlushDestroy();
+		}
+
+		/// <summary>Loads a level at once in place of the scene, as the Player's first level.</summary>
 		public static void Start(string name)
 		{
+			DestroyScene();
 			levelName = name;
 			Time.LevelLoaded();
 			Build(name);

@@ -69,10 +69,7 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			var c = (Component)Activator.CreateInstance(type, true);
-			Attach(c);
-			Engine.Added(c);
-			return c;
+			return AddComponent((Component)Activator.CreateInstance(type, true));
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

@@ -61,15 +61,7 @@ static class Run
 		return null;
 	}
 
-	public static bool Pickable(string kind)
-	{
-		foreach (var go in Engine.Objects())
-		{
-			var p = go.GetComponent<global::Pickable>();
-			if (p && p.enabled && p.entityType == kind && go.layer == LayerMask.NameToLayer("Pickable")) return true;
-		}
-		return false;
-	}
+	public static bool Pickable(string kind) { return Player.Pickables().Exists(p => p.entityType == kind); }
 
 	public static bool Drawn(string item) { return GUI.drawn.Contains(item); }
 
