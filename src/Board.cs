@@ -6,6 +6,7 @@ public class Board
 	public static Board current = new Board();
 
 	public const int kSize = 6;
+	public const int kTopLevel = 3;
 
 	private int[] cells;
 	private Coord[] pieces = new Coord[2];
@@ -76,14 +77,14 @@ public class Board
 		return count;
 	}
 
-	// 隣のセルで、盤上にあり、相手のコマがなく、同じ高さか一段上 (下りはしない)
+	// 隣のセルで、盤上にあり、相手のコマがなく、同じ高さか一段上 (下りはしない)、最上段 (3) ではない
 	private bool CanStep( int side, Coord to )
 	{
 		Coord from = pieces[side];
 		if ( !CheckInside( to ) || to == pieces[side ^ 1] || to == from ) return false;
 		if ( System.Math.Abs( to.x - from.x ) > 1 || System.Math.Abs( to.y - from.y ) > 1 ) return false;
 		int rise = GetCellUnsafe( to ) - GetCellUnsafe( from );
-		return rise == 0 || rise == 1;
+		return ( rise == 0 || rise == 1 ) && GetCellUnsafe( to ) < kTopLevel;
 	}
 
 	public bool CheckMovable( Coord coord )
@@ -99,10 +100,11 @@ public class Board
 		return true;
 	}
 
-	// コマのないセルを一段上げる
+	// コマのない、最上段でないセルを一段上げる
 	public bool RaiseCell( Coord coord )
 	{
 		if ( isMovePhase || !CheckInside( coord ) || coord == currentPiece || coord == oppositePiece ) return false;
+		if ( GetCellUnsafe( coord ) >= kTopLevel ) return false;
 		cells[coord.y * kSize + coord.x]++;
 		isMovePhase = true;
 		currentSide ^= 1;

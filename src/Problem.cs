@@ -1,4 +1,4 @@
-// 詰め問題: 6 行の高さ (行 i が y = i、文字 j が x = j)、先手 (プレイヤー) と後手のコマ、手数
+// 詰め問題: 6 行の高さ (上から: 行 i が y = 5 - i、文字 j が x = j)、先手 (プレイヤー) と後手のコマ、手数
 public class Problem
 {
 	public int moves_;
@@ -12,7 +12,7 @@ public class Problem
 		string[] rows = { row0, row1, row2, row3, row4, row5 };
 		for ( int y = 0; y < Board.kSize; y++ )
 			for ( int x = 0; x < Board.kSize; x++ )
-				levels[y * Board.kSize + x] = rows[y][x] - '0';
+				levels[y * Board.kSize + x] = rows[Board.kSize - 1 - y][x] - '0';
 		white = new Coord( x0, y0 );
 		black = new Coord( x1, y1 );
 		moves_ = moves;

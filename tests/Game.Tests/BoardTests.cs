@@ -41,7 +41,7 @@ public class BoardTests
 	[Fact]
 	public void MoveGoesToTheSameLevelOrOneUpAndNeverDown()
 	{
-		var board = Position(new[] { "030000", "012000", "100000", "000000", "000000", "000000" }, 1, 1, 0, 2);
+		var board = Position(new[] { "000000", "000000", "000000", "100000", "012000", "030000" }, 1, 1, 0, 2);
 		Assert.True(board.CheckMovable(new Coord(2, 1)));		// one up
 		Assert.False(board.CheckMovable(new Coord(1, 0)));		// two up
 		Assert.False(board.CheckMovable(new Coord(1, 2)));		// down
@@ -50,6 +50,18 @@ public class BoardTests
 		board = Position(kFlat, 0, 0, 5, 5);
 		Assert.False(board.CheckMovable(new Coord(-1, 0)));
 		Assert.Equal(0, board.GetCell(new Coord(-1, 0)));
+	}
+
+	[Fact]
+	public void LevelThreeIsTheTopThatNoPieceEntersAndNoBlockGoesOn()
+	{
+		var board = Position(new[] { "000000", "000000", "000000", "000000", "000000", "022300" }, 2, 0, 5, 5);
+		Assert.False(board.CheckMovable(new Coord(3, 0)));
+		Assert.True(board.MovePiece(new Coord(1, 0)));
+		Assert.False(board.RaiseCell(new Coord(3, 0)));
+		Assert.Equal(3, board.GetCell(new Coord(3, 0)));
+		Assert.True(board.RaiseCell(new Coord(2, 0)));
+		Assert.Equal(0, board.CountMovable(Side.White));		// its one level-2 neighbour is now closed
 	}
 
 	[Fact]
@@ -62,7 +74,7 @@ public class BoardTests
 				if (board.MovePiece(board.currentPiece + Direction.deltas[i]) && board.RaiseCell(new Coord(cell % 6, cell / 6)))
 					Assert.False(board.CheckEnd());
 			}
-		Assert.True(Position(new[] { "020000", "220000", "000000", "000000", "000000", "000000" }, 0, 0, 5, 5).CheckEnd());
+		Assert.True(Position(new[] { "000000", "000000", "000000", "000000", "220000", "020000" }, 0, 0, 5, 5).CheckEnd());
 	}
 
 	[Fact]
@@ -72,7 +84,7 @@ public class BoardTests
 		Run.Start("Problem", "Problem");
 		Assert.Equal(new Coord(4, 1), Board.current.GetPiece(Side.White));
 		Assert.Equal(new Coord(1, 4), Board.current.GetPiece(Side.Black));
-		Assert.Equal(2, Board.current.GetCell(new Coord(4, 1)));
+		Assert.Equal(1, Board.current.GetCell(new Coord(4, 1)));		// the rows run from the top
 		Assert.Equal(Side.White, Board.current.currentSide);
 		int levels = 0;
 		for (int level = 1; level < 4; level++) levels += level * Board.current.CountCellsInLevel(level);
@@ -120,7 +132,7 @@ public class AITests
 	{
 		AICore.SetWeakAndRandom(false, false);
 		var board = new Board();
-		new Problem("020000", "210000", "000000", "000000", "000000", "000000", 3, 3, 0, 0, 2).Setup(ref board);
+		new Problem("000000", "000000", "000000", "000000", "210000", "020000", 3, 3, 0, 0, 2).Setup(ref board);
 		var ai = Think(board, 2);
 		var after = new Board(board);
 		Assert.True(after.MovePiece(ai.coordToMove) && after.RaiseCell(ai.coordToPlace));
@@ -132,7 +144,7 @@ public class AITests
 	{
 		AICore.SetWeakAndRandom(false, false);
 		// No ply wins at once here, so the whole tree is searched.
-		new Problem("010101", "101010", "010101", "101010", "010101", "101010", 2, 2, 3, 3, 1).Setup(ref Board.current);
+		new Problem("101010", "010101", "101010", "010101", "101010", "010101", 2, 2, 3, 3, 1).Setup(ref Board.current);
 		var before = new Board(Board.current);
 		var watch = System.Diagnostics.Stopwatch.StartNew();
 		var ai = Think(Board.current, 4);
@@ -148,14 +160,14 @@ public class AITests
 	{
 		AICore.SetWeakAndRandom(false, false);
 		// White's one move is to (0, 1); whatever it raises, Black's reply shuts it in.
-		var board = BoardTests.Position(new[] { "110000", "232000", "003000", "000000", "000000", "000000" }, 0, 0, 1, 0);
+		var board = BoardTests.Position(new[] { "000000", "000000", "000000", "003000", "232000", "110000" }, 0, 0, 1, 0);
 		Assert.True(Legal(board, Think(board, 3)));
 	}
 
 	[Fact]
 	public void WeakEvaluatesOnlyItsOwnFreedomAndRandomBreaksTies()
 	{
-		var board = BoardTests.Position(new[] { "020000", "000000", "000000", "000000", "000000", "000000" }, 0, 0, 3, 4);
+		var board = BoardTests.Position(new[] { "000000", "000000", "000000", "000000", "000000", "020000" }, 0, 0, 3, 4);
 		AICore.SetWeakAndRandom(true, false);
 		Assert.Equal(2, AICore.Evaluate(board));
 		AICore.SetWeakAndRandom(false, false);

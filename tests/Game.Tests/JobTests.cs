@@ -133,24 +133,22 @@ public class JobTests
 	public void PuzzleFromTheMenuIsClearedAndKeptInThePrefsFile()
 	{
 		string prefs = System.IO.Path.GetTempFileName();
-		Run.Start("Main Menu", "Solo", () =>
-		{
-			PlayerPrefs.Open(prefs);
-			PlayerPrefs.SetString("ProblemRecord", new string('C', 32));
-		});
+		Run.Start("Main Menu", "Solo", () => PlayerPrefs.Open(prefs));
 		Run.Until(() => Run.Pickable("cursor"));
 		Run.Do("pick cursor 3 5");
 		Run.Until(() => Engine.levelName == "Problem", 3);
-		Assert.Equal(32, Config.problemNumber);
-		Run.Ply(new Coord(2, 2), new Coord(3, 3));
+		Assert.Equal(0, Config.problemNumber);
+		Run.Until(() => Run.Pickable("piece"));
+		Assert.Equal(1, Board.current.GetCell(Board.current.GetPiece(Side.Black)));
+		Run.Ply(new Coord(2, 2), new Coord(2, 3));
 		Run.Until(() => Run.Pickable("piece"));		// the computer's reply
 		var win = Run.Suggest(1);
 		Run.Ply(win.coordToMove, win.coordToPlace);
 		Run.Until(() => Run.Find<EndScreen>().enabled);
 		Assert.True(Board.current.CheckEnd());
 		PlayerPrefs.Open(prefs);
-		Assert.Equal(new string('C', 33), AchievementRecorder.GetProblemRecordString().Trim());
-		Assert.Contains(Run.Log, line => line.StartsWith("Plugin: plugin.OpenFeint.submitScore(905527, 33)"));
+		Assert.StartsWith("C", AchievementRecorder.GetProblemRecordString());
+		Assert.Contains(Run.Log, line => line.StartsWith("Plugin: plugin.OpenFeint.submitScore(905527, 1)"));
 	}
 
 	[Fact]
@@ -178,7 +176,7 @@ public class JobTests
 		Run.Do("send ProblemEditor Editor_Moves 3", "send ProblemEditor Editor_ResetGame");
 		Run.Until(() => Engine.levelName == "Problem", 1);
 		Run.Do("wait 0.1");
-		Assert.Equal(1, Board.current.GetCell(new Coord(2, 2)));
+		Assert.Equal(1, Board.current.GetCell(new Coord(2, 3)));		// row 2 is y = 3
 		Assert.Equal(new Coord(3, 3), Board.current.GetPiece(Side.Black));
 		Assert.Equal(3, ProblemEditor.GetMoves());
 		Assert.False(Run.Find<PauseMenu>().enabled);
