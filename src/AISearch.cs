@@ -74,7 +74,7 @@ public class AISearch
 			for ( int y = 0; y < Board.kSize; y++ ) {
 				for ( int x = 0; x < Board.kSize; x++ ) {
 					Ply ply = new Ply { move = move, place = new Coord( x, y ) };
-					if ( ply.place == move || ply.place == board.oppositePiece || board.GetCellUnsafe( ply.place ) >= Board.kTopLevel ) continue;
+					if ( !board.CheckRaisable( ply.place, move ) ) continue;
 					if ( leaf && !IsNear( ply.place, move ) && !IsNear( ply.place, board.oppositePiece ) ) {
 						if ( farListed ) continue;
 						farListed = true;

@@ -100,11 +100,15 @@ public class Board
 		return true;
 	}
 
-	// コマのない、最上段でないセルを一段上げる
+	// 手番のコマが mover に動いたとき、コマのない、最上段でないセル
+	public bool CheckRaisable( Coord coord, Coord mover )
+	{
+		return CheckInside( coord ) && coord != mover && coord != oppositePiece && GetCellUnsafe( coord ) < kTopLevel;
+	}
+
 	public bool RaiseCell( Coord coord )
 	{
-		if ( isMovePhase || !CheckInside( coord ) || coord == currentPiece || coord == oppositePiece ) return false;
-		if ( GetCellUnsafe( coord ) >= kTopLevel ) return false;
+		if ( isMovePhase || !CheckRaisable( coord, currentPiece ) ) return false;
 		cells[coord.y * kSize + coord.x]++;
 		isMovePhase = true;
 		currentSide ^= 1;
