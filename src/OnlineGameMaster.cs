@@ -77,6 +77,7 @@ public class OnlineGameMaster : MonoBehaviour
                 Cementer.AddBlock(block);
             }
         }
+        Clock.Pause();
         AchievementRecorder.RecordOnlinePlay();
         (GetComponent(typeof(PauseMenu)) as PauseMenu).enabled = false;
         (GetComponent(typeof(EndScreen)) as EndScreen).enabled = true;

@@ -72,9 +72,9 @@ public class OnlinePlayerIndicator : MonoBehaviour
                 balloonRenderer.enabled = true;
                 ExpEase.Out2(ref alpha, 1, -14f);
 
-                int textureIndex = Mathf.RoundToInt(Time.time * 3) % reconnectingTextures.Length;
-                balloonRenderer.material.mainTexture = (reconnecting ? reconnectingTextures : thinkingTextures)[
-                    textureIndex];
+                Texture2D[] textures = reconnecting ? reconnectingTextures : thinkingTextures;
+                int textureIndex = Mathf.RoundToInt(Time.time * 3) % textures.Length;
+                balloonRenderer.material.mainTexture = textures[textureIndex];
             }
             else if (balloonRenderer.enabled)
             {
