@@ -131,8 +131,7 @@ public class AITests
 	public void FindsTheWinningPlyOfAPuzzle()
 	{
 		AICore.SetWeakAndRandom(false, false);
-		var board = new Board();
-		new Problem("000000", "000000", "000000", "000000", "210000", "020000", 3, 3, 0, 0, 2).Setup(ref board);
+		var board = BoardTests.Position(new[] { "000000", "000000", "000000", "000000", "210000", "020000" }, 3, 3, 0, 0);
 		var ai = Think(board, 2);
 		var after = new Board(board);
 		Assert.True(after.MovePiece(ai.coordToMove) && after.RaiseCell(ai.coordToPlace));
