@@ -1,5 +1,4 @@
 using System.Collections;
-using Boo.Lang;
 using UnityEngine;
 
 public class Pickable : MonoBehaviour

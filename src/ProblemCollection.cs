@@ -7,10 +7,8 @@
  * a default entry that Count leaves out, which makes the playable numbers run from 0 to Count() -
  * 1.
  */
-using Boo.Lang;
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class ProblemCollection : MonoBehaviour
@@ -231,17 +229,14 @@ public class ProblemCollection : MonoBehaviour
 	};
 
 	/// <summary>
-	/// Returns the number of playable puzzles rather than the raw array length. The length comes
-	/// from UnityScript's Extensions.get_length, and the trailing default entry is subtracted from
-	/// it.
+	/// Returns the number of playable puzzles rather than the raw array length: the trailing
+	/// default entry is subtracted from it.
 	/// </summary>
 	public static int Count()
 	{
 		// The list holds 202 puzzles plus the default entry, so the length is 203 and this returns
-		// 202; valid numbers are then 0 through 201. Because the subtraction is checked, an
-		// overflow would throw OverflowException instead of wrapping, and an empty array would
-		// give -1.
-		return checked(Extensions.get_length(problems)-1);
+		// 202; valid numbers are then 0 through 201.
+		return problems.Length - 1;
 	}
 
 	/// <summary>
@@ -251,10 +246,7 @@ public class ProblemCollection : MonoBehaviour
 	/// </summary>
 	public static int GetMoves(int number)
 	{
-		// Only the reference is copied into the local, not the puzzle, because Problem is a
-		// reference type.
-		Problem problem = problems[number];
-		return problem.moves_;
+		return problems[number].moves_;
 	}
 
 	/// <summary>
@@ -265,7 +257,7 @@ public class ProblemCollection : MonoBehaviour
 	/// </summary>
 	public static void Setup(int number)
 	{
-		((problems[number] as Problem)).Setup(ref Board.current);
+		problems[number].Setup(ref Board.current);
 		BoardUtility.BuildBlocks();
 	}
 }

@@ -7,7 +7,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class ProblemEditor : MonoBehaviour
@@ -46,13 +45,13 @@ public class ProblemEditor : MonoBehaviour
 		// Queue is first-in first-out and C# evaluates arguments left to right, so the rows and
 		// positions arrive in the order they were sent. If fewer than six rows or four positions
 		// were sent, Dequeue throws.
-		s_problem = new Problem((rowBuffer.Dequeue() as string), (rowBuffer.Dequeue() as string), (rowBuffer.Dequeue() as string), (rowBuffer.Dequeue() as string), (rowBuffer.Dequeue() as string), (rowBuffer.Dequeue() as string), ((int)UnityBuiltins.parseInt((positionBuffer.Dequeue() as string))), ((int)UnityBuiltins.parseInt((positionBuffer.Dequeue() as string))), ((int)UnityBuiltins.parseInt((positionBuffer.Dequeue() as string))), ((int)UnityBuiltins.parseInt((positionBuffer.Dequeue() as string))), moves);
+		s_problem = new Problem(rowBuffer.Dequeue() as string, rowBuffer.Dequeue() as string, rowBuffer.Dequeue() as string, rowBuffer.Dequeue() as string, rowBuffer.Dequeue() as string, rowBuffer.Dequeue() as string, int.Parse(positionBuffer.Dequeue() as string), int.Parse(positionBuffer.Dequeue() as string), int.Parse(positionBuffer.Dequeue() as string), int.Parse(positionBuffer.Dequeue() as string), moves);
 		Application.LoadLevel("Problem");
 	}
 
 	public static bool HasProblem()
 	{
-		return s_problem != default(Problem);
+		return s_problem != null;
 	}
 
 	public static void Setup()

@@ -16,14 +16,4 @@ namespace UnityScript.Lang
 			return last;
 		}
 	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array array) { return array.Length; }
-	}
-
-	public static class UnityBuiltins
-	{
-		public static int parseInt(string value) { return int.Parse(value, System.Globalization.CultureInfo.InvariantCulture); }
-	}
 }
