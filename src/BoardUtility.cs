@@ -5,8 +5,8 @@ public class BoardUtility : MonoBehaviour
 {
   public static void	BuildBlocks()
   {
-    for (int y = 0; y < 6; ++y)
-      for (int x = 0; x < 6; ++x)
+    for (int y = 0; y < Board.kSize; ++y)
+      for (int x = 0; x < Board.kSize; ++x)
         for (int alt = Board.current.GetCell(new Coord(x, y)); alt-- > 0; )
           EntityFactory.PutBlock(new Coord(x, y), alt);
   }

@@ -30,7 +30,7 @@ public class EntityFactory:MonoBehaviour {
     }
 
     public static Pickable SpawnBlock (int side){
-        float angle = ((float) (Mathf.Round(DollyCamera.GetYawSafe() / 90f) + side * 2)) * 90f;
+        float angle = (Mathf.Round(DollyCamera.GetYawSafe() / 90f) + side * 2) * 90f;
         Vector3 position = Quaternion.AngleAxis(angle, Vector3.up) * new Vector3(0f, 0.5f, -4.5f);
         Pickable b = Instantiate(s_instance.blockSource, position, Quaternion.identity) as Pickable;
         b.transform.parent = s_instance.transform;

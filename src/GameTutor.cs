@@ -64,8 +64,8 @@ public class GameTutor : MonoBehaviour {
 	private int GetMaxBlockLevel () {
 		var res = 0;
 		// Scans the 6×6 grid for the highest cell level.
-		for (var y = 0; y < 6; ++y) {
-			for (var x = 0; x < 6; ++x) {
+		for (var y = 0; y < Board.kSize; ++y) {
+			for (var x = 0; x < Board.kSize; ++x) {
 				var lv = Board.current.GetCellUnsafe(new Coord(x, y));
 				res = Mathf.Max(lv, res);
 			}

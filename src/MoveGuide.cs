@@ -39,10 +39,8 @@ public class MoveGuide : MonoBehaviour
       Coord coord	= Board.current.currentPiece + Direction.deltas[dir];
       if (Board.current.CheckMovable(coord))
       {
-        int cell	= Board.current.GetCell(coord);
-        int alt		= cell;
         Vector3 dotPos	= dots[dir].transform.localPosition;
-        dotPos.y	= alt;
+        dotPos.y	= Board.current.GetCell(coord);
         dots[dir].transform.localPosition	= dotPos;
         dots[dir].active	= true;
       }

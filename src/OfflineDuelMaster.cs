@@ -48,7 +48,7 @@ public class OfflineDuelMaster : MonoBehaviour
 
             GameRecorder.RecordPly(piece.coordinate, block.coordinate);
 
-            yield return confirmation.ShowButtonsAndWait(Board.current.currentSide == 0);
+            yield return confirmation.ShowButtonsAndWait(Board.current.currentSide == Side.White);
             if (Clock.IsOver())
                 break;
 

@@ -41,8 +41,7 @@ public class OfflineSoloMaster : MonoBehaviour
 
     private GameObject MakeAIIndicator(Pickable piece)
     {
-        var obj = Instantiate(aiIndicatorPrefab, piece.transform.position, Quaternion.identity) as GameObject;
-        return obj;
+        return Instantiate(aiIndicatorPrefab, piece.transform.position, Quaternion.identity) as GameObject;
     }
 
     public virtual void UndoRequested()
@@ -142,7 +141,7 @@ public class OfflineSoloMaster : MonoBehaviour
 
         pieces[0] = EntityFactory.SpawnPiece(Board.current, 0);
         pieces[1] = EntityFactory.SpawnPiece(Board.current, 1);
-        if (Config.soloColor == 1)
+        if (Config.soloColor == Side.Black)
         {
             DollyCamera.AddYawPitch(180, 0);
             DollyCamera.MoveImmediately();

@@ -32,7 +32,7 @@ public class OnlineGameMaster : MonoBehaviour
 
     private IEnumerator MainCoroutine()
     {
-        if (Config.myColor == 1)
+        if (Config.myColor == Side.Black)
             DollyCamera.AddYawPitch(180, 0);
 
         Clock.Unpause();

@@ -16,12 +16,12 @@ public class OnlineStateMachine : MonoBehaviour
     }
 
     public virtual Coord GetPieceMove() {
-        string[] buf = hisMove.Split("/"[0]);
+        string[] buf = hisMove.Split('/');
         return new Coord(int.Parse(buf[1]), int.Parse(buf[2]));
     }
 
     public virtual Coord GetBlockPosition() {
-        string[] buf = hisMove.Split("/"[0]);
+        string[] buf = hisMove.Split('/');
         return new Coord(int.Parse(buf[3]), int.Parse(buf[4]));
     }
 
@@ -115,7 +115,7 @@ public class OnlineStateMachine : MonoBehaviour
         yield return matching;
         CommonDialog.Dismiss();
         if (!string.IsNullOrEmpty(error)) yield return Abort();
-        Config.myColor = int.Parse(myUID) > int.Parse(hisUID) ? 0 : 1;
+        Config.myColor = int.Parse(myUID) > int.Parse(hisUID) ? Side.White : Side.Black;
         GetComponent<OnlineGameMaster>().StartCoroutine_Auto(GetComponent<OnlineGameMaster>().StartGame());
 
         BGMPlayer.UpVolume();

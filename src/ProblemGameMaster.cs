@@ -5,7 +5,7 @@ using System.Collections;
 public class ProblemGameMaster : MonoBehaviour {
 
 	private Pickable[] pieces;
-	public static float kMaxAITimePerFrame = 0.033333335f;
+	public static float kMaxAITimePerFrame = OfflineSoloMaster.kMaxAITimePerFrame;
 	
 	private IEnumerator RunAI(AISearch ai) {
 		IEnumerator thinking = ai.DetermineNext(Board.current, 4);

@@ -24,8 +24,8 @@ public class TitleScreen : MonoBehaviour {
 	// Implement MonoBehaviour's methods
 
 	void Awake () {
-		for (int y = 0; y < 6; y++) {
-			for (int x = 0; x < 6; x++) {
+		for (int y = 0; y < Board.kSize; y++) {
+			for (int x = 0; x < Board.kSize; x++) {
 				int z = Mathf.Max(0, Random.Range(0, 9) - 5);
 				for (int i = 0; i < z; i++) {
 					Vector3 position = Pickable.BoardToWorldCoordinate(new Coord(x, y), i);

@@ -181,8 +181,7 @@ public class TowerWindow : MonoBehaviour
       GUILayout.EndHorizontal();
       GUILayout.FlexibleSpace();
       GUILayout.BeginHorizontal();
-      bool shareActive = shareEnabled;
-      if ( shareActive )
+      if ( shareEnabled )
       {
         if ( GUILayout.Button(twitterButtonTexture, "OkButton") ) TowerShareTool.Share("Twitter");
       }
@@ -194,7 +193,7 @@ public class TowerWindow : MonoBehaviour
         okButtonDisplay = false;
       }
       GUILayout.FlexibleSpace();
-      if ( shareActive )
+      if ( shareEnabled )
       {
         if ( GUILayout.Button(facebookButtonTexture, "OkButton") ) TowerShareTool.Share("Facebook");
       }

@@ -14,17 +14,14 @@ public class UIMask : MonoBehaviour
                 renderer.enabled = true;
                 
             alpha = Mathf.Min (alpha + Time.deltaTime * 3, 1);
-            float a;
             Color c;
             
-            a = alpha;
             c = renderer.materials[0].color;
-            c.a = a;
+            c.a = alpha;
             renderer.materials[0].color = c;
             
-            a = alpha;
             c = renderer.materials[1].color;
-            c.a = a;
+            c.a = alpha;
             renderer.materials[1].color = c;
         } else {
             alpha = Mathf.Max (alpha - Time.deltaTime * 3, 0);
@@ -32,17 +29,14 @@ public class UIMask : MonoBehaviour
             if (alpha == 0) {
                 renderer.enabled = false;
             } else {
-                float a;
                 Color c;
                 
-                a = alpha;
                 c = renderer.materials[0].color;
-                c.a = a;
+                c.a = alpha;
                 renderer.materials[0].color = c;
                 
-                a = alpha;
                 c = renderer.materials[1].color;
-                c.a = a;
+                c.a = alpha;
                 renderer.materials[1].color = c;
             }
         }
