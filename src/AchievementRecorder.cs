@@ -128,10 +128,10 @@ public class AchievementRecorder : MonoBehaviour
       prevChar	= ch;
     }
 
-    int hister	= history.Length;
-    openFeint.CallStatic("updateAchievement", 1227562, Mathf.Min(10.0f * hister, 100f), true);
-    openFeint.CallStatic("updateAchievement", 1227572, Mathf.Min( 1.0f * hister, 100f), true);
-    openFeint.CallStatic("updateAchievement", 1227582, Mathf.Min( 0.1f * hister, 100f), true);
+    int totalPlay	= history.Length;
+    openFeint.CallStatic("updateAchievement", 1227562, Mathf.Min(10.0f * totalPlay, 100f), true);
+    openFeint.CallStatic("updateAchievement", 1227572, Mathf.Min( 1.0f * totalPlay, 100f), true);
+    openFeint.CallStatic("updateAchievement", 1227582, Mathf.Min( 0.1f * totalPlay, 100f), true);
 
     if (level < 0) return;
 

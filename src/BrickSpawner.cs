@@ -21,8 +21,8 @@ public class BrickSpawner : MonoBehaviour
 		} else {
 			delay += Time.deltaTime;
 			if (delay > 0.2f) {
-				int[] stokedTypeIndices = BrickFactory.GetBrickTypeIndicesInStock();
-				if (stokedTypeIndices.Length > 0) BrickFactory.SpawnBrick(stokedTypeIndices[0]);
+				int[] stockedTypeIndices = BrickFactory.GetBrickTypeIndicesInStock();
+				if (stockedTypeIndices.Length > 0) BrickFactory.SpawnBrick(stockedTypeIndices[0]);
 				delay = 0;
 			}
 		}

@@ -145,15 +145,15 @@ public class OnlineStateMachine : MonoBehaviour
             }
             if (!string.IsNullOrEmpty(error)) break; // Required to unfreeze the dialog.
 
-            WWW botWWW = new WWW(Config.serverURL + "getmatch", form);
+            WWW matchWWW = new WWW(Config.serverURL + "getmatch", form);
             yield return new WaitForSeconds(Config.networkDefaultInterval);
-            yield return botWWW;
-            if (!string.IsNullOrEmpty(botWWW.error))
-                Debug.Log(botWWW.error);
-            else if (botWWW.text == "invalid")
+            yield return matchWWW;
+            if (!string.IsNullOrEmpty(matchWWW.error))
+                Debug.Log(matchWWW.error);
+            else if (matchWWW.text == "invalid")
                 error = "disconnected";
-            else if (botWWW.text != "none") {
-                hisUID = botWWW.text;
+            else if (matchWWW.text != "none") {
+                hisUID = matchWWW.text;
                 Debug.Log("His UID: " + hisUID);
                 break;
             }
