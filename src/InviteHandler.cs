@@ -4,7 +4,4 @@ using UnityEngine;
 [Serializable]
 public class InviteHandler : MonoBehaviour
 {
-    public virtual void Main()
-    {
-    }
 }

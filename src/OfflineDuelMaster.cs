@@ -68,8 +68,4 @@ public class OfflineDuelMaster : MonoBehaviour
         }
         Clock.Pause();
     }
-
-    public virtual void Main()
-    {
-    }
 }

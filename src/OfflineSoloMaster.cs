@@ -153,8 +153,4 @@ public class OfflineSoloMaster : MonoBehaviour
         (GetComponent(typeof(EndScreen)) as EndScreen).enabled = true;
         (GetComponent(typeof(PauseMenu)) as PauseMenu).enabled = false;
     }
-
-    public virtual void Main()
-    {
-    }
 }

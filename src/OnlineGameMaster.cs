@@ -83,8 +83,4 @@ public class OnlineGameMaster : MonoBehaviour
         (GetComponent(typeof(EndScreen)) as EndScreen).enabled = true;
         isOver = true;
     }
-
-    public virtual void Main()
-    {
-    }
 }

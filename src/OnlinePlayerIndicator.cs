@@ -15,10 +15,6 @@ public class OnlinePlayerIndicator : MonoBehaviour
     private float alpha;
     private bool thinking;
 
-    public OnlinePlayerIndicator()
-    {
-    }
-
     public virtual void BeginThinking()
     {
         thinking = true;
@@ -91,9 +87,5 @@ public class OnlinePlayerIndicator : MonoBehaviour
             balloonRenderer.material.color = col;
             transform.localRotation = Camera.main.transform.rotation*initialRotation;
         }
-    }
-
-    public virtual void Main()
-    {
     }
 }

@@ -79,6 +79,4 @@ public class ProblemGameMaster : MonoBehaviour {
 		(GetComponent(typeof(EndScreen)) as EndScreen).enabled = true;
 		(GetComponent(typeof(PauseMenu)) as PauseMenu).enabled = false;
 	}
-
-	public virtual void Main () {}
 }
